@@ -80,9 +80,8 @@ namespace AppServer
         /// <summary>
         /// Metodo que sirve para obtener los registros de un proveedor que los tiene
         /// </summary>
-        private List<string> Registros(string ProviderName)
+        private static List<string> Registros(string ProviderName)
         {
-            ValidarSesion();
             List<string> registros;
             if (ProviderName == null || !proveedores.TryGetValue(ProviderName, out registros) || registros.Count == 0)
             {
@@ -93,14 +92,15 @@ namespace AppServer
 
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            Registrar("ProgramLogin", Texto(pDataIN, 0));
+            string usuarioEntrada = Texto(pDataIN, 0);
+            Registrar("ProgramLogin", usuarioEntrada);
             pDataOUT = null;
-            if (Texto(pDataIN, 0) == "" || Texto(pDataIN, 1) == "")
+            if (usuarioEntrada == "" || Texto(pDataIN, 1) == "")
             {
                 pStError = "Debe indicar el usuario y la contraseña";
                 return 1;
             }
-            usuario = Texto(pDataIN, 0);
+            usuario = usuarioEntrada;
             pDataOUT = new object[] { usuario, OperationContext.Current.SessionId };
             pStError = "";
             return 0;
@@ -147,26 +147,28 @@ namespace AppServer
 
         public void AsignaEmpresa(object[] pDataIN)
         {
-            Registrar("AsignaEmpresa", Texto(pDataIN, 0));
+            string empresaEntrada = Texto(pDataIN, 0);
+            Registrar("AsignaEmpresa", empresaEntrada);
             ValidarSesion();
-            if (Texto(pDataIN, 0) == "")
+            if (empresaEntrada == "")
             {
                 throw new FaultException("La empresa está vacía");
             }
-            empresa = Texto(pDataIN, 0);
+            empresa = empresaEntrada;
         }
 
         public int EjecutarSQL(object[] pDataIN, out object[] pDataOUT, out string pStError)
         {
-            Registrar("EjecutarSQL", Texto(pDataIN, 0));
+            string sql = Texto(pDataIN, 0);
+            Registrar("EjecutarSQL", sql);
             ValidarSesion();
             pDataOUT = null;
-            if (Texto(pDataIN, 0) == "")
+            if (sql == "")
             {
                 pStError = "La sentencia SQL está vacía";
                 return 1;
             }
-            pDataOUT = new object[] { empresa, Texto(pDataIN, 0) };
+            pDataOUT = new object[] { empresa, sql };
             pStError = "";
             return 0;
         }
@@ -191,6 +193,7 @@ namespace AppServer
         public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object[] Params, ref object OwnerData)
         {
             Registrar("AS_GetRecords", ProviderName + " " + CommandText);
+            ValidarSesion();
             lock (proveedores)
             {
                 List<string> registros = Registros(ProviderName).Where(r => r.Contains(CommandText ?? "")).ToList();
@@ -223,6 +226,7 @@ namespace AppServer
         public object AS_GetParams(string ProviderName, ref object OwnerData)
         {
             Registrar("AS_GetParams", ProviderName);
+            ValidarSesion();
             lock (proveedores)
             {
                 return Registros(ProviderName).Count;
@@ -232,6 +236,7 @@ namespace AppServer
         public object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData)
         {
             Registrar("AS_RowRequest", ProviderName + " " + Row);
+            ValidarSesion();
             lock (proveedores)
             {
                 return Registros(ProviderName).IndexOf(Convert.ToString(Row));
