@@ -31,8 +31,7 @@ namespace AppServer
         /// <param name="args">Los mismos dos valores que recibe Set_Appserver</param>
         public static void Main(string[] args)
         {
-            Abrir(args[0], args[1]);
-            Console.WriteLine("Servidor de aplicaciones en net.tcp://" + args[0] + "/" + args[1]);
+            Console.WriteLine("Servidor de aplicaciones en " + Abrir(args[0], args[1]).Description.Endpoints[0].Address.Uri);
             Thread.Sleep(Timeout.Infinite);
         }
 
@@ -133,9 +132,10 @@ namespace AppServer
 
         public void BuscarPathProgramaArreglo(object[] pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object[] pDataOUT)
         {
-            Registrar("BuscarPathProgramaArreglo", Texto(pArrPrograma, 0));
+            string programa = Texto(pArrPrograma, 0);
+            Registrar("BuscarPathProgramaArreglo", programa);
             ValidarSesion();
-            pDataOUT = new object[] { Path.Combine("Programas", Texto(pArrPrograma, 0) + ".exe"), pStParams, pStTipUsua, pStCodUsua };
+            pDataOUT = new object[] { Path.Combine("Programas", programa + ".exe"), pStParams, pStTipUsua, pStCodUsua };
         }
 
         public int GenerarRMT(object[] pDataIN)
