@@ -47,9 +47,8 @@ namespace KSoNivdeBD
             // input stored by ProgramLogin. If ProgramLogin has never run, g_data_in is still null
             // when this login is replayed.
             Set_Appserver(g_valueA, g_valueB);
-            // A status of 1 from the replayed login throws with the service's error text, so the
-            // retried call never runs. A lost connection or timeout during this login makes
-            // ProgramLogin return 0, so the retry goes ahead anyway.
+            // A status of 1 from the replayed login throws with its error text, so the retried
+            // call never runs. A lost connection or timeout during this login also gives 1.
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
@@ -68,8 +67,12 @@ namespace KSoNivdeBD
             g_valueA = valueA;
             g_valueB = valueB;
             // Each call builds a new wrapper and channel and swaps it into com. The channel it
-            // replaces is not closed here.
+            // replaces is aborted, since after a lost connection it can no longer be closed.
             ServiceWrapper<KSoNivdeBD.ServiceReference.IKSoNivdeWCF> sw = new ServiceWrapper<KSoNivdeBD.ServiceReference.IKSoNivdeWCF>(valueA, valueB);
+            if (com != null)
+            {
+                ((IClientChannel)com).Abort();
+            }
             com = ((KSoNivdeBD.ServiceReference.IKSoNivdeWCF)(sw.Channel));
         }
         /// <summary>
@@ -124,14 +127,11 @@ namespace KSoNivdeBD
             }
             catch (TimeoutException to)
             {
-                // Unlike most other operations, a timeout here also reconnects and retries instead
-                // of going back to the caller.
+                // Unlike most other operations, a timeout here also reconnects. The update is not
+                // sent again, because the server may already have applied it; the caller gets the
+                // idle-time message.
                 InicializaServer();
-                object obj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (obj == null)
-                    return DBNull.Value;
-
-                return obj;
+                throw new COMException(to.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -422,17 +422,17 @@ namespace KSoNivdeBD
             }
             catch (CommunicationException cex)
             {
-                // Transport failures and timeouts do not throw here. They return status 0 with the
-                // exception text in p_txtError and p_data_out set to 0.
+                // Transport failures and timeouts do not throw here. They return status 1, as a
+                // failed login does, with the exception text in p_txtError and p_data_out set to 0.
                 p_data_out = 0;
                 p_txtError = cex.Message; 
-                return 0;
+                return 1;
             }
             catch (TimeoutException to)
             {
                 p_data_out = 0;
                 p_txtError = to.Message; 
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
@@ -646,10 +646,10 @@ namespace KSoNivdeBD
             }
             catch (CommunicationException cex)
             {
-                // EjecutarSQL is the only operation in the region below that reconnects and
-                // retries once, both after a communication failure and after a timeout. Local
-                // variables are used in the retry because the out parameters have to be assigned
-                // again.
+                // EjecutarSQL is the only operation in the region below that reconnects, both after
+                // a communication failure and after a timeout, and it retries once only after a
+                // communication failure. Local variables are used in the retry because the out
+                // parameters have to be assigned again.
                 InicializaServer();
                 obData = (object[])pDataIN;
                 string pStErrorInt;
@@ -662,15 +662,9 @@ namespace KSoNivdeBD
             }
             catch (TimeoutException to)
             {
+                // The statement is not run again: the server may have completed it.
                 InicializaServer();
-                obData = (object[])pDataIN;
-                string pStErrorInt;
-                object[] pDataOUTInt;
-
-                status = com.EjecutarSQL(obData, out pDataOUTInt, out pStErrorInt);
-                pDataOUT = pDataOUTInt;
-                pStError = pStErrorInt;
-                return status;
+                throw new COMException(to.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {

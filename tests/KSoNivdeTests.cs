@@ -208,7 +208,7 @@ namespace KSoNivdeBD.Tests
         }
 
         [Fact]
-        public void ConexionPerdidaReconectaEnEjecutarSQLYASGetRecordsPeroNoEnGeneric()
+        public void ConexionPerdidaReconectaSinRepetirEscriturasYRepiteASGetRecords()
         {
             string proveedor = "Pagos" + Guid.NewGuid().ToString("N");
             object parametros = null;
@@ -216,6 +216,7 @@ namespace KSoNivdeBD.Tests
             {
                 KSoNivde generico = propio.Conectar();
                 KSoNivde sql = propio.Conectar();
+                KSoNivde actualizar = propio.Conectar();
                 KSoNivde registros = propio.Conectar();
                 registros.AS_ApplyUpdates(proveedor, "1;Bogotá", 0, out cantidad, ref owner);
                 propio.Host.Close();
@@ -223,11 +224,15 @@ namespace KSoNivdeBD.Tests
 
                 COMException ex = Assert.Throws<COMException>(() => generico.Generic(new object[] { "a" }, out salida));
                 Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
+                ex = Assert.Throws<COMException>(() => sql.EjecutarSQL(new object[] { "INSERT 1" }, out salida, out error));
+                Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
                 Assert.Equal(0, sql.EjecutarSQL(new object[] { "SELECT 1" }, out salida, out error));
-                Assert.Equal("SELECT 1", ((object[])salida)[1]);
+                ex = Assert.Throws<COMException>(() => actualizar.AS_ApplyUpdates(proveedor, "2;Cali", 0, out cantidad, ref owner));
+                Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
                 Assert.Equal("1;Bogotá", registros.AS_GetRecords(proveedor, 0, out cantidad, 0, "", ref parametros, ref owner));
                 generico.Dispose();
                 sql.Dispose();
+                actualizar.Dispose();
                 registros.Dispose();
             }
         }
