@@ -227,6 +227,7 @@ namespace KSoNivdeBD.Tests
                 ex = Assert.Throws<COMException>(() => sql.EjecutarSQL(new object[] { "INSERT 1" }, out salida, out error));
                 Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
                 Assert.Equal(0, sql.EjecutarSQL(new object[] { "SELECT 1" }, out salida, out error));
+                Assert.Equal("SELECT 1", ((object[])salida)[1]);
                 ex = Assert.Throws<COMException>(() => actualizar.AS_ApplyUpdates(proveedor, "2;Cali", 0, out cantidad, ref owner));
                 Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
                 Assert.Equal("1;Bogotá", registros.AS_GetRecords(proveedor, 0, out cantidad, 0, "", ref parametros, ref owner));
