@@ -73,7 +73,7 @@ namespace KSoNivdeBD
             {
                 ((IClientChannel)com).Abort();
             }
-            com = ((KSoNivdeBD.ServiceReference.IKSoNivdeWCF)(sw.Channel));
+            com = sw.Channel;
         }
         /// <summary>
         /// This handler is never attached to any channel event in this class.
@@ -579,8 +579,7 @@ namespace KSoNivdeBD
                 // InvalidCastException wrapped in COMException.
                 object[] obData = (object[])pDataIN;
 
-                int status = com.GenerarRMT(obData);
-                return status;
+                return com.GenerarRMT(obData);
             }
             catch (FaultException fex)
             {
